@@ -19,7 +19,7 @@ namespace syntax.Seriazable
         /// </summary>
         public static object ReadJson(JsonReader reader, bool throwExceptionOnUnknownType = true, bool caseSensitive = false)
         {
-            return ReadValue(reader, throwExceptionOnUnknownType, caseSensitive);
+            return ReadValue(reader, throwExceptionOnUnknownType, !caseSensitive);
         }
 
         public static object ReadValue(JsonReader reader, bool throwExceptionOnUnknownType = true, bool caseInsensitive = false)

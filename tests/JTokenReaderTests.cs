@@ -37,6 +37,18 @@ namespace syntax.Seriazable.Tests
             Assert.Equal("a", JTokenReader.ReadJson(lenient, throwExceptionOnUnknownType: false));
         }
 
+        [Fact]
+        public void ReadJson_ComparesKeysAsCaseSensitiveAsks()
+        {
+            const string json = @"{""Id"":1,""id"":2}";
+
+            var folded = Assert.IsType<Dictionary<string, object>>(JTokenReader.ReadJson(ReaderOn(json)));
+            Assert.Equal(new Dictionary<string, object> { ["Id"] = 2L }, folded);
+
+            var apart = Assert.IsType<Dictionary<string, object>>(JTokenReader.ReadJson(ReaderOn(json), true, true));
+            Assert.Equal(new Dictionary<string, object> { ["Id"] = 1L, ["id"] = 2L }, apart);
+        }
+
         [Theory]
         [InlineData(@"{""a"":1")]
         [InlineData(@"{""a"":")]
