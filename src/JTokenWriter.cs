@@ -45,13 +45,13 @@ namespace syntax.Seriazable
         }
 
         /// <summary>
-        /// The value is read as an IDictionary&lt;string, object&gt; and written as one property
-        /// per entry, in the dictionary's enumeration order.
+        /// The value is read as an IDictionary&lt;string, object&gt;, or else converted through a
+        /// JObject into one, and written as one property per entry, in its enumeration order.
         /// </summary>
         public static void WriteObject(JsonWriter writer, object value, NullValueHandlingMode nullValueHandling = NullValueHandlingMode.None)
         {
             writer.WriteStartObject();
-            IDictionary<string, object> dictionary = value as IDictionary<string, object>;
+            IDictionary<string, object> dictionary = value as IDictionary<string, object> ?? JObject.FromObject(value).ToObject<Dictionary<string, object>>();
 
             foreach (KeyValuePair<string, object> item in dictionary)
             {

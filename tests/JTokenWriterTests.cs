@@ -23,6 +23,19 @@ namespace syntax.Seriazable.Tests
             Assert.Equal(json, Write(JTokenReader.ReadJson(JTokenReaderTests.ReaderOn(json))));
         }
 
+        private class Item
+        {
+            public string Name { get; set; }
+            public List<object> Tags { get; set; }
+        }
+
+        [Fact]
+        public void WriteValue_WritesOtherDictionariesAndClassInstancesAsObjects()
+        {
+            Assert.Equal(@"{""a"":""x""}", Write(new Dictionary<string, string> { ["a"] = "x", ["b"] = null }, NullValueHandlingMode.IgnoreElement));
+            Assert.Equal(@"{""Name"":""n"",""Tags"":[1,null,{""Name"":null,""Tags"":null}]}", Write(new Item { Name = "n", Tags = new List<object> { 1, null, new Item() } }));
+        }
+
         [Theory]
         [InlineData(NullValueHandlingMode.None, @"{""a"":null,""b"":[null],""c"":{""d"":null}}")]
         [InlineData(NullValueHandlingMode.IgnoreElement, @"{""b"":[null],""c"":{""d"":null}}")]
