@@ -94,7 +94,7 @@ namespace syntax.Seriazable
         {
             // When caseInsensitive is set, keys are compared with OrdinalIgnoreCase, so "Id" and
             // "id" map to the same entry.
-            Dictionary<string, object> expandoObject = caseInsensitive ? new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) : new Dictionary<string, object>();
+            Dictionary<string, object> dictionary = caseInsensitive ? new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) : new Dictionary<string, object>();
 
             while (reader.Read())
             {
@@ -114,10 +114,10 @@ namespace syntax.Seriazable
 
                         // Indexer assignment lets a repeated key overwrite without error, so the
                         // last occurrence wins: {"a":1,"a":2} gives a = 2.
-                        expandoObject[key] = v;
+                        dictionary[key] = v;
                         break;
                     case JsonToken.EndObject:
-                        return expandoObject;
+                        return dictionary;
                     case JsonToken.Comment:
                         break;
                 }

@@ -55,11 +55,11 @@ namespace syntax.Seriazable
 
             foreach (KeyValuePair<string, object> item in dictionary)
             {
-                object value2 = item.Value;
+                object entryValue = item.Value;
 
                 // With IgnoreElement, {a:null,b:1} is written as {"b":1}, and with
                 // ConvertToEmtpyString it is written as {"a":"","b":1}.
-                if (value2 == null)
+                if (entryValue == null)
                 {
                     if (nullValueHandling == NullValueHandlingMode.IgnoreElement)
                     {
@@ -67,7 +67,7 @@ namespace syntax.Seriazable
                     }
                     if (nullValueHandling == NullValueHandlingMode.ConvertToEmtpyString)
                     {
-                        value2 = string.Empty;
+                        entryValue = string.Empty;
                     }
                 }
 
@@ -75,7 +75,7 @@ namespace syntax.Seriazable
 
                 // Nested values are written with mode None, so nulls inside child objects or
                 // arrays stay null whatever mode the caller chose.
-                WriteValue(writer, value2, NullValueHandlingMode.None);
+                WriteValue(writer, entryValue, NullValueHandlingMode.None);
             }
             writer.WriteEndObject();
         }
