@@ -80,9 +80,7 @@ namespace syntax.Seriazable
                     case JsonToken.Comment:
                         break;
                     default:
-                        object v = ReadValue(reader, caseInsensitive: caseInsensitive, throwExceptionOnUnknownType: throwExceptionOnUnknownType);
-
-                        list.Add(v);
+                        list.Add(ReadValue(reader, caseInsensitive: caseInsensitive, throwExceptionOnUnknownType: throwExceptionOnUnknownType));
                         break;
                 }
             }
@@ -110,11 +108,9 @@ namespace syntax.Seriazable
                             throw new JsonSerializationException("Unexpected end when reading IDictionary<string, object>");
                         }
 
-                        object v = ReadValue(reader, caseInsensitive: caseInsensitive, throwExceptionOnUnknownType: throwExceptionOnUnknownType);
-
                         // Indexer assignment lets a repeated key overwrite without error, so the
                         // last occurrence wins: {"a":1,"a":2} gives a = 2.
-                        dictionary[key] = v;
+                        dictionary[key] = ReadValue(reader, caseInsensitive: caseInsensitive, throwExceptionOnUnknownType: throwExceptionOnUnknownType);
                         break;
                     case JsonToken.EndObject:
                         return dictionary;

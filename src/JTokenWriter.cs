@@ -29,7 +29,7 @@ namespace syntax.Seriazable
         {
             // The token is built only to classify the value, and every branch writes the original
             // value rather than the token.
-            JToken jToken = ((value == null) ? JValue.CreateNull() : JToken.FromObject(value));
+            JToken jToken = value == null ? JValue.CreateNull() : JToken.FromObject(value);
             switch (jToken.Type)
             {
                 case JTokenType.Object:
